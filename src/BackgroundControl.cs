@@ -89,8 +89,8 @@ public class BackgroundControl : MonoBehaviour
 	int GetRandomColor() {
 		// Integer Random.Range excludes the maximum, so the step is 1 to colors.Length-1.
 		currColorIndex += Random.Range(1, colors.Length);
-		if(currColorIndex >= colors.Length-1) {
-			currColorIndex -= colors.Length-1;
+		if(currColorIndex >= colors.Length) {
+			currColorIndex -= colors.Length;
 		}
 		return currColorIndex;
 	}

@@ -91,7 +91,7 @@ public class Ground : MonoBehaviour {
 			mesh.RecalculateBounds();
 			// Slope of the newly added segment, passed on with its midpoint.
 			lastAngle = Mathf.Atan2(y-oldY, dx);
-			stars.SegmentAdded(verts[verts.Length-1].x + 0.5f*dx, 0.5f*(y+oldY), lastAngle);
+			stars.SegmentAdded(verts[verts.Length-1].x - 0.5f*dx, 0.5f*(y+oldY), lastAngle);
 		}
 		transform.position = pos;
 	}
@@ -107,7 +107,7 @@ public class Ground : MonoBehaviour {
 	public PointOnGround GetPointOnGround(float x) {
 		// Maps x from -ScreenWidth/2..ScreenWidth/2 to 0..1, e.g. x = 0 with 10 segments gives
 		// segment 5.
-		perc = (x/ScreenWidth) + 0.5f;
+		perc = ((x-pos.x)/ScreenWidth) + 0.5f;
 		segment = Mathf.FloorToInt(perc*NumSegments);
 		y0 = verts[segment*2].y;
 		y1 = verts[segment*2+2].y;
