@@ -15,7 +15,8 @@ public static class GameScene {
 			stars[i] = new GameObject("Star");
 			stars[i].SetActive(false);
 		}
-		// Made before the GameManager, so a star shown in a frame stays where the ground put it until the next.
+		// Made before the GameManager, so a star shown in a frame stays where the ground put it until
+		// the next.
 		Add<StarMgr>(new GameObject("StarMgr"), "segmentsPerStar", 10, "stars", stars);
 
 		GameObject gameObj = new GameObject("GameManager");

@@ -114,7 +114,7 @@ public class GameTests {
 		game.dontDie = true;
 		GameObject help = GameObject.Find("Help");
 		GameObject star = null;
-		while(star == null) {
+		for(int i=0 ; i<600 && star == null ; i++) {
 			Engine.Frame();
 			star = GameObject.Find("Star");
 		}
@@ -206,6 +206,8 @@ public class GameTests {
 	public void AdRemovalIsBoughtOnlyWhenTheStoreApproves () {
 		AdsManager ads = AdsManager.Instance;
 		ads.shouldShowAds = true;
+		ads.interstitialCached = false;
+		ads.bannerShown = true;
 		Play(1);
 		Assert.True(ads.interstitialCached);
 		Assert.False(ads.bannerShown);
