@@ -99,6 +99,7 @@ public class Milk : MonoBehaviour {
 			// A positive dh raises the left corner, so milk leaves at the left point.
 			Transform point = dh>0 ? spillPoint1 : spillPoint2;
 
+			point.localPosition = new Vector3(point.localPosition.x, size.y - milkPadding, 0f);
 			point.Translate(0f, Mathf.Abs(dh)-maxHBeforeSpill, 0f, Space.Self);
 		
 			gameMgr.SpillMilk(point.position, (dh>0));

@@ -153,6 +153,9 @@ public class GameTests {
 		Assert.False(game.isPlaying);
 		Assert.Equal(0, Find<PlayerMain>().speed);
 		Assert.Equal(1, splash.transform.localScale.x, 3);
+		// Milk spilled in the frames before leaves the rim, not a point risen by each of them.
+		Vector3 fromGlass = splash.transform.position - GameObject.Find("Glass").transform.position;
+		Assert.InRange(MathF.Sqrt(fromGlass.x*fromGlass.x + fromGlass.y*fromGlass.y), 1.5f, 3f);
 		// Spilled on the left, the splash is turned.
 		Assert.Equal(-1, (splash.transform.rotation*new Vector3(1, 0, 0)).x, 3);
 		Assert.True(camera.orthographicSize < 14);
