@@ -50,7 +50,7 @@ public class GroundPatterns : MonoBehaviour {
 	/// slot holds a shape and the next odd slot its mirror.
 	/// </summary>
 	private void InitPatterns() {
-		//patterns[X][0] - sames are width, [X][1] - sames are height
+		//patterns[X][even] - widths, [X][odd] - heights
 		patterns = new float[22][];
 		int count = 0;
 
@@ -266,7 +266,7 @@ public class GroundPatterns : MonoBehaviour {
 			amplitudeY = curveCenterY - targetY;
 			segCount = totalSegments;
 			
-			fromAngle = (targetY > _y ? 0 : 0f);
+			fromAngle = 0f;
 
 			Debug.Log("seg = "+totalSegments+" newRely "+newRelY);
 
