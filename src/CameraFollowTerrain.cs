@@ -19,10 +19,10 @@ public class CameraFollowTerrain : MonoBehaviour {
 		pos = Vector3.zero;
 		isFollowing = true;
 		
-		float toolHeight = 16;
+		float screenWidth = 16;
 		// Fixes the visible width at 16 units: width = 2*size*aspect, e.g. aspect 0.5 gives size
 		// 16.
-		Camera.main.orthographicSize = 0.5f*toolHeight/Camera.main.aspect;
+		Camera.main.orthographicSize = 0.5f*screenWidth/Camera.main.aspect;
 		Debug.Log("Camera aspect="+Camera.main.aspect+" size "+Camera.main.orthographicSize);
 	}
 	
