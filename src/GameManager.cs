@@ -94,13 +94,12 @@ public class GameManager : MonoBehaviour {
 	}
 	
 	void Update() {
-		bool istouch = IsTouch();
 		if(isPlaying) {
 			bg.Move(player.speed);
 			ground.Move(player.speed);
 			player.UpdatePlayer();
 			UpdateDifficulty();
-		} else if(pausedGui.activeSelf && istouch) {
+		} else if(pausedGui.activeSelf && IsTouch()) {
 			PlayGame();
 		}
 	}
@@ -220,8 +219,7 @@ public class GameManager : MonoBehaviour {
 	string ColorToHex(Color32 color)
     {
         // Alpha is dropped; e.g. (255, 128, 0) gives "FF8000".
-        string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-        return hex;
+        return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
     }
 
 	Color HexToColor(string hex)

@@ -91,8 +91,7 @@ public class Milk : MonoBehaviour {
 		// Reassigned each frame; editing verts alone does not change the mesh.
 		mesh.vertices = verts;
 
-		Vector3 ang = new Vector3(0f, 0f, 0.5f*playerControl.playerAngle);
-		transform.localRotation = Quaternion.Euler(ang);
+		transform.localRotation = Quaternion.Euler(0f, 0f, 0.5f*playerControl.playerAngle);
 
 		if(Mathf.Abs(dh)>=maxHBeforeSpill) {
 
