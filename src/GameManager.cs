@@ -211,7 +211,7 @@ public class GameManager : MonoBehaviour {
 			sound.PlayOneShot(sndSheep);
 		} else {
 			// Cycles the five pitches with the score; multiples of 10 never reach this branch.
-			sound.pitch = pitches[score%5];
+			sound.pitch = pitches[score%pitches.Length];
 			sound.PlayOneShot(sndBeep);
 		}
 	}
